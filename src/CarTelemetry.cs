@@ -168,6 +168,9 @@ public class CarTelemetry : MonoBehaviour
 
     public virtual void Update()
     {
+        // B hides the panel, and again shows it
+        if (Input.GetKeyDown(KeyCode.B))
+            Enabled = !Enabled;
         float FrontPeak = 1.0f;
         // The forward friction extremumSlip is used as the forward graph's scale; if it changes,
         // the curve is redrawn even when the curve parameters are the same.

@@ -38,7 +38,7 @@ namespace UnityEngine
         public static void Label(Rect position, string text, GUIStyle style) =>
             Console.WriteLine($"GUI.Label {position}\n{text}");
 
-        /// <summary>Writes where the texture goes, its bottom-left pixel and a sum of all its pixels.</summary>
+        /// <summary>Writes where the texture goes, its bottom-left pixel and a checksum of all its pixels.</summary>
         public static void DrawTexture(Rect position, Texture image)
         {
             Color[] pixels = ((Texture2D)image).GetPixels();

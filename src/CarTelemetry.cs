@@ -79,7 +79,7 @@ public class CarTelemetry : MonoBehaviour
         m_graphStabR.Clear(Color.black);
         m_graphStabR.Grid(0.25f, 0.25f, new Color(0.0f, 0.2f, 0.0f));
         m_graphStabR.Save();
-        // The curves need Target; without one, only the bare grids are shown.
+        // The curves need Target; without one, the graphs are not shown.
         if (Target)
         {
             UpdateFrictionCurves();
@@ -157,13 +157,20 @@ public class CarTelemetry : MonoBehaviour
     {
         // Front curves
         m_graphStabF.Restore();
-        m_graphStabF.BiasCurve(Vector2.zero, Vector2.one, Target.AntiRollFront.AntiRollBias, Color.green);
-        // The bias is stored so Update redraws only when it changes.
-        SavedStabBarFront = Target.AntiRollFront.AntiRollBias;
+        // A car may lack either bar; its graph then keeps the bare grid.
+        if (Target.AntiRollFront)
+        {
+            m_graphStabF.BiasCurve(Vector2.zero, Vector2.one, Target.AntiRollFront.AntiRollBias, Color.green);
+            // The bias is stored so Update redraws only when it changes.
+            SavedStabBarFront = Target.AntiRollFront.AntiRollBias;
+        }
         // Rear curves
         m_graphStabR.Restore();
-        m_graphStabR.BiasCurve(Vector2.zero, Vector2.one, Target.AntiRollRear.AntiRollBias, Color.green);
-        SavedStabBarRear = Target.AntiRollRear.AntiRollBias;
+        if (Target.AntiRollRear)
+        {
+            m_graphStabR.BiasCurve(Vector2.zero, Vector2.one, Target.AntiRollRear.AntiRollBias, Color.green);
+            SavedStabBarRear = Target.AntiRollRear.AntiRollBias;
+        }
     }
 
     public virtual void Update()
@@ -174,7 +181,7 @@ public class CarTelemetry : MonoBehaviour
         float FrontPeak = 1.0f;
         // The forward friction extremumSlip is used as the forward graph's scale; if it changes,
         // the curve is redrawn even when the curve parameters are the same.
-        if (Target.WheelFL.getWheelCollider() != null)  // Common wheel condition for telemetry
+        if (Target && Target.WheelFL.getWheelCollider() != null)  // Common wheel condition for telemetry
             FrontPeak = Target.WheelFL.getWheelCollider().forwardFriction.extremumSlip;    // Front forward peak values
         // The saved curves are compared field by field each frame, so the canvases are only
         // redrawn when a parameter actually changes.
@@ -188,11 +195,11 @@ public class CarTelemetry : MonoBehaviour
                 // the value that was drawn.
                 savedForwardScale = FrontPeak;
             }
-        if (Target.AntiRollFront.AntiRollBias != SavedStabBarFront
-            || Target.AntiRollRear.AntiRollBias != SavedStabBarRear)
+        if (Target && ((Target.AntiRollFront && Target.AntiRollFront.AntiRollBias != SavedStabBarFront)
+            || (Target.AntiRollRear && Target.AntiRollRear.AntiRollBias != SavedStabBarRear)))
             UpdateStabBarCurves();
         // Draw debugging gizmos and lines
-        if (Gizmos)
+        if (Gizmos && Target)
         {
             DoWheelGizmos(Target.WheelFL);
             DoWheelGizmos(Target.WheelFR);
@@ -449,6 +456,7 @@ public class CarTelemetry : MonoBehaviour
     /// <param name="Bar">Stabiliser bar to be ingested.</param>
     public virtual void DrawStabBarCurve(object x, int y, GUICanvas graph, CarAntiRollBar Bar)
     {
+        if (!Bar) return;   // The bar is optional, as in DoTelemetry
         GUICanvas Pixel = m_graphBar0;
         float Ratio = Mathf.Abs(Bar.getAntiRollRatio());
         float Travel = Mathf.Abs(Bar.getAntiRollTravel());
@@ -501,6 +509,7 @@ public class CarTelemetry : MonoBehaviour
     /// <param name="Bar">Stabiliser bar to be drawn.</param>
     public virtual void DrawSuspension(object x, int y, CarAntiRollBar Bar)
     {
+        if (!Bar) return;   // The bar is optional, as in DoTelemetry
         m_graphSpring.GUIDraw(x, y);
         // The right wheel's spring graph is placed one graph width plus 4 pixels to the right of
         // the left one.
@@ -515,7 +524,7 @@ public class CarTelemetry : MonoBehaviour
             return;
         GUI.Box(new Rect(8, 8, 440, 231), "Telemetry (B to hide)");
         GUI.Label(new Rect(16, 28, 600, 205), m_sDescription, m_Style);
-        if (Curves)
+        if (Curves && Target)
         {
             DrawWheelCurves(460, 4, m_graphF, m_graphS, Target.WheelFL);
             // Graphs are laid out on a grid spaced at 1.1 times the canvas size, front wheels on

@@ -70,6 +70,14 @@ public class CarTelemetryTests
         telemetry.Enabled = true;
         output = Capture(telemetry.OnGUI);
         Assert.Contains("GUI.Label (x:16.0, y:28.0, w:600.0, h:205.0)\n\n", output);
+
+        // With no car to show, only the empty panel is drawn.
+        CarTelemetry idle = new GameObject("Telemetry").AddComponent<CarTelemetry>();
+        idle.Enabled = idle.Curves = idle.Gizmos = true;
+        idle.Start();
+        output = Capture(() => { idle.FixedUpdate(); idle.Update(); idle.OnGUI(); });
+        Assert.Equal(2, Lines(output, "GUI.").Length);
+        Assert.Empty(Lines(output, "Debug.DrawLine "));
     }
 
     [Fact]
@@ -163,6 +171,16 @@ public class CarTelemetryTests
         output = Capture(() => Program.RunFrame(telemetry));
         Assert.Contains("Stab F:-0.769", output);
         Assert.EndsWith($"w:67.2, h:64.0) 16x16 {Red}", Draws(output, "812.0", "74.0")[1].Split(" #")[0]);
+        front = Draws(output, "812.0", "74.0")[0];
+
+        // A car with no rear bar: its graphs are left out, the front one still follows its bias.
+        telemetry.Target.AntiRollRear = null;
+        telemetry.Start();
+        telemetry.Target.AntiRollFront.AntiRollBias = 0.5f;
+        output = Capture(() => Program.RunFrame(telemetry));
+        Assert.Contains("Stab F:-0.700 R:0.000", output);
+        Assert.NotEqual(front, Draws(output, "812.0", "74.0")[0]);
+        Assert.Empty(Draws(output, "812.0", "215.0"));
     }
 
     [Fact]

@@ -104,30 +104,30 @@ public class CarTelemetry : MonoBehaviour
     /// <param name="c1">Wheel Friction curve to test</param>
     /// <param name="c2">Friction curve to test</param>
     /// <returns>Wheel and curve are the same</returns>
-    public virtual bool IsSameCurve(object c1, CarFrictionCurve c2)
+    public virtual bool IsSameCurve(CarFrictionCurve c1, CarFrictionCurve c2)
     {
         // Each later comparison runs only while the earlier fields matched, so the result is true
         // only if all four curve fields are equal.
-        bool ret = (((dynamic)c1).grip == c2.grip);
+        bool ret = (c1.grip == c2.grip);
         if (ret)
-            ret = (((dynamic)c1).gripRange == c2.gripRange);
+            ret = (c1.gripRange == c2.gripRange);
         if (ret)
-            ret = (((dynamic)c1).drift == c2.drift);
+            ret = (c1.drift == c2.drift);
         if (ret)
-            ret = (((dynamic)c1).driftSlope == c2.driftSlope);
+            ret = (c1.driftSlope == c2.driftSlope);
         return ret;
     }
 
     /// <summary>Copy friction curve parameters from original wheel to cloned wheel</summary>
     /// <param name="original">Wheel to copy parameters from</param>
     /// <param name="cloned">Wheel to copy parameters to</param>
-    public virtual void CloneCurve(object original, CarFrictionCurve cloned)
+    public virtual void CloneCurve(CarFrictionCurve original, CarFrictionCurve cloned)
     {
-        cloned.grip = ((dynamic)original).grip;
-        cloned.gripRange = ((dynamic)original).gripRange;
+        cloned.grip = original.grip;
+        cloned.gripRange = original.gripRange;
         // Handling can be changed with:
-        cloned.drift = ((dynamic)original).drift;
-        cloned.driftSlope = ((dynamic)original).driftSlope;
+        cloned.drift = original.drift;
+        cloned.driftSlope = original.driftSlope;
     }
 
     /// <summary>Update the canvases with the new friction curves</summary>
@@ -409,22 +409,22 @@ public class CarTelemetry : MonoBehaviour
     /// <param name="graph">Curve being parsed, field must be a GUICanvas name.</param>
     /// <param name="slip">Current slip value.</param>
     /// <param name="slipRatio">Ratio of peak forwards slip to current forwards slip value.</param>
-    public virtual void DrawCurvePerformance(object x, int y, GUICanvas graph, object slip, float slipRatio)
+    public virtual void DrawCurvePerformance(float x, int y, GUICanvas graph, float slip, float slipRatio)
     {
         GUICanvas Bar = null;
-        slip = Mathf.Abs((dynamic)slip);
+        slip = Mathf.Abs(slip);
         slipRatio = Mathf.Abs(slipRatio);
-        if ((dynamic)slip > 0)
+        if (slip > 0)
         {
             // Slip is capped at the canvas width so the bar never draws past the right edge of the
             // curve graph.
-            if ((dynamic)slip > graph.CanvasWidth()) slip = graph.CanvasWidth();
+            if (slip > graph.CanvasWidth()) slip = graph.CanvasWidth();
             // The bar colour follows the same thresholds as GetSlipColor: below 1 green, below 2
             // yellow, otherwise red.
             if(slipRatio < 1.0f) Bar = m_graphBar0;
             else if (slipRatio < 2.0f) Bar = m_graphBar1;
             else Bar = m_graphBar2;
-            Bar.GUIStretchDraw(x, y, (object)((dynamic)slip * graph.ScaleX()), (int)graph.PixelsHeight());
+            Bar.GUIStretchDraw(x, y, slip * graph.ScaleX(), graph.PixelsHeight());
         }
     }
 
@@ -434,18 +434,18 @@ public class CarTelemetry : MonoBehaviour
     /// <param name="forwardCurve">Forwards curve being parsed, field must be a GUICanvas name.</param>
     /// <param name="sidewaysCurve">Sideways curve name being parsed, field must be a GUICanvas name.</param>
     /// <param name="Wheel">Wheel containing the traction.</param>
-    public virtual void DrawWheelCurves(object x, int y, object forwardCurve, GUICanvas sidewaysCurve, CarWheel Wheel)
+    public virtual void DrawWheelCurves(float x, int y, GUICanvas forwardCurve, GUICanvas sidewaysCurve, CarWheel Wheel)
     {
-        ((dynamic)forwardCurve).GUIDraw(x, y);
+        forwardCurve.GUIDraw(x, y);
         // The sideways graph sits below the forward graph with a gap of one tenth of its height;
         // the performance bars use the same offset so they line up.
-        sidewaysCurve.GUIDraw(x, (int)(y+((dynamic)forwardCurve).PixelsHeight()*1.1f));
+        sidewaysCurve.GUIDraw(x, (int)(y+forwardCurve.PixelsHeight()*1.1f));
         WheelHit info;
         WheelCollider wc = Wheel.getWheelCollider();
         if (wc.GetGroundHit(out info))
         {
-            DrawCurvePerformance(x, y, (GUICanvas)forwardCurve, info.forwardSlip, Wheel.getForwardSlipRatio());
-            DrawCurvePerformance(x, (int)(y+((dynamic)forwardCurve).PixelsHeight()*1.1f), sidewaysCurve, info.sidewaysSlip, Wheel.getSidewaysSlipRatio());
+            DrawCurvePerformance(x, y, forwardCurve, info.forwardSlip, Wheel.getForwardSlipRatio());
+            DrawCurvePerformance(x, (int)(y+forwardCurve.PixelsHeight()*1.1f), sidewaysCurve, info.sidewaysSlip, Wheel.getSidewaysSlipRatio());
         }
     }
 
@@ -454,7 +454,7 @@ public class CarTelemetry : MonoBehaviour
     /// <param name="y">GUI y coordinate.</param>
     /// <param name="graph">Anti-Roll bar curve being parsed, field must be a GUICanvas name.</param>
     /// <param name="Bar">Stabiliser bar to be ingested.</param>
-    public virtual void DrawStabBarCurve(object x, int y, GUICanvas graph, CarAntiRollBar Bar)
+    public virtual void DrawStabBarCurve(float x, int y, GUICanvas graph, CarAntiRollBar Bar)
     {
         if (!Bar) return;   // The bar is optional, as in DoTelemetry
         GUICanvas Pixel = m_graphBar0;
@@ -465,7 +465,7 @@ public class CarTelemetry : MonoBehaviour
         if (Ratio>0.75) Pixel = m_graphBar2;
         else if (Ratio>0.5) Pixel = m_graphBar1;
         graph.GUIDraw(x, y);
-        Pixel.GUIStretchDraw(x, y, Travel*graph.ScaleX(), (int)graph.PixelsHeight());
+        Pixel.GUIStretchDraw(x, y, Travel*graph.ScaleX(), graph.PixelsHeight());
     }
 
     /// <summary>Draw the performance of a suspension wheel's spring curve.</summary>
@@ -474,7 +474,7 @@ public class CarTelemetry : MonoBehaviour
     /// <param name="graph">Spring curve being parsed, field must be a GUICanvas name.</param>
     /// <param name="WheelCol">Wheel's WheelCollider component to be examined.</param>
     /// <param name="travel">Suspension extension of the wheel.</param>
-    public virtual void DrawSuspensionPerformance(object x, int y, GUICanvas graph, WheelCollider WheelCol, float travel)
+    public virtual void DrawSuspensionPerformance(float x, int y, GUICanvas graph, WheelCollider WheelCol, float travel)
     {
         GUICanvas Bar = null;
         GUICanvas Bar2 = null;
@@ -499,7 +499,7 @@ public class CarTelemetry : MonoBehaviour
             // fraction) of the height, and the bar takes the left or right half of the canvas
             // width.
             Bar.GUIStretchDraw(x, y+(1-travel)*graph.PixelsHeight(), 0.5f*graph.ScaleX(), (int)(travel*graph.PixelsHeight()));
-            Bar2.GUIStretchDraw((object)((dynamic)x+0.5f*graph.ScaleX()), y+(1-Weight)*graph.PixelsHeight(), 0.5f*graph.ScaleX(), (int)(Weight*graph.PixelsHeight()));
+            Bar2.GUIStretchDraw(x+0.5f*graph.ScaleX(), y+(1-Weight)*graph.PixelsHeight(), 0.5f*graph.ScaleX(), (int)(Weight*graph.PixelsHeight()));
         }
     }
 
@@ -507,15 +507,15 @@ public class CarTelemetry : MonoBehaviour
     /// <param name="x">GUI x coordinate.</param>
     /// <param name="y">GUI y coordinate.</param>
     /// <param name="Bar">Stabiliser bar to be drawn.</param>
-    public virtual void DrawSuspension(object x, int y, CarAntiRollBar Bar)
+    public virtual void DrawSuspension(float x, int y, CarAntiRollBar Bar)
     {
         if (!Bar) return;   // The bar is optional, as in DoTelemetry
         m_graphSpring.GUIDraw(x, y);
         // The right wheel's spring graph is placed one graph width plus 4 pixels to the right of
         // the left one.
-        m_graphSpring.GUIDraw((object)((dynamic)x+m_graphSpring.PixelsWidth()+4), y);
+        m_graphSpring.GUIDraw(x+m_graphSpring.PixelsWidth()+4, y);
         DrawSuspensionPerformance(x, y, m_graphSpring, Bar.WheelL, Bar.getExtensionL());
-        DrawSuspensionPerformance((object)((dynamic)x+m_graphSpring.PixelsWidth()+4), y, m_graphSpring, Bar.WheelR, Bar.getExtensionR());
+        DrawSuspensionPerformance(x+m_graphSpring.PixelsWidth()+4, y, m_graphSpring, Bar.WheelR, Bar.getExtensionR());
     }
 
     /// <summary>Draw the GUI telemetry components.</summary>

@@ -113,17 +113,17 @@ public class GUICanvas
     /// <summary>Pixels per canvas unit along x.</summary>
     public virtual float ScaleX() { return m_PixelsWidth / m_CanvasWidth; }
 
-    /// <summary>Draw the canvas at its pixel size at a GUI point (x is a boxed int or float).</summary>
-    public virtual void GUIDraw(object x, float y)
+    /// <summary>Draw the canvas at its pixel size at a GUI point.</summary>
+    public virtual void GUIDraw(float x, float y)
     {
         GUIStretchDraw(x, y, m_PixelsWidth, m_PixelsHeight);
     }
 
-    /// <summary>Draw the canvas stretched into a GUI rectangle (x and width are boxed ints or floats).</summary>
-    public virtual void GUIStretchDraw(object x, float y, object width, float height)
+    /// <summary>Draw the canvas stretched into a GUI rectangle.</summary>
+    public virtual void GUIStretchDraw(float x, float y, float width, float height)
     {
         m_Texture.SetPixels(m_Pixels);
         m_Texture.Apply();
-        GUI.DrawTexture(new Rect(Convert.ToSingle(x), y, Convert.ToSingle(width), height), m_Texture);
+        GUI.DrawTexture(new Rect(x, y, width, height), m_Texture);
     }
 }

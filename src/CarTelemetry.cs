@@ -345,11 +345,11 @@ public class CarTelemetry : MonoBehaviour
         float Roll = Target.transform.localEulerAngles.z;
         // localEulerAngles come back in 0..360; folding values above 180 gives a signed angle, so
         // a roll of 350 degrees shows as -10.
-        if (!(Roll <= 180.0f)) Roll -= 360.0f;
+        if (Roll > 180.0f) Roll -= 360.0f;
         float Pitch = Target.transform.localEulerAngles.x;
         // Same fold for pitch, so nose-down and nose-up read with opposite signs instead of near 0
         // and near 360.
-        if (!(Pitch <= 180.0f)) Pitch -= 360.0f;
+        if (Pitch > 180.0f) Pitch -= 360.0f;
         Vector3 AngVelocity = Target.rigidbody.angularVelocity;
         // The maxima hold the largest absolute angular velocity seen on each axis since the
         // component was created and are never reset.

@@ -241,14 +241,14 @@ public class CarTelemetry : MonoBehaviour
         string wheelResult;
         if (wc.GetGroundHit(out info))
         {
-            float S = Wheel.getForwardSlipRatio();
-            float T = Wheel.getSidewaysSlipRatio();
+            float ForwardSlipRatio = Wheel.getForwardSlipRatio();
+            float SidewaysSlipRatio = Wheel.getSidewaysSlipRatio();
             // Ten arguments are passed but only eight are formatted, so the two stiffness values
             // never appear in the text.
             wheelResult = String.Format("{0} RPM:{1,4:0.} S:{2,5:0.00} F:{3,5:0.} FS:{4,5:0.00} SS:{5,5:0.00} FSR:{6,5:0.00} SSR:{7,5:0.00}\n",
                     Wheel.gameObject.name,
                     wc.rpm, Compression, info.force, info.forwardSlip, info.sidewaysSlip,
-                    S, T, wc.sidewaysFriction.stiffness, wc.forwardFriction.stiffness);
+                    ForwardSlipRatio, SidewaysSlipRatio, wc.sidewaysFriction.stiffness, wc.forwardFriction.stiffness);
         }
         else
         {
@@ -270,34 +270,34 @@ public class CarTelemetry : MonoBehaviour
         WheelCollider wc = Wheel.getWheelCollider();
         if (wc.GetGroundHit(out info))
         {
-            float S = Wheel.getForwardSlipRatio();
-            float T = Wheel.getSidewaysSlipRatio();
+            float ForwardSlipRatio = Wheel.getForwardSlipRatio();
+            float SidewaysSlipRatio = Wheel.getSidewaysSlipRatio();
             // Compression is the depth of the contact point below the wheel centre, minus the
             // radius, as a fraction of suspension travel. With radius 0.4, travel 0.2 and the hit
             // 0.5 below the centre, the value is (0.5 - 0.4) / 0.2 = 0.5. Zero or less means the
             // spring is not compressed, and the force line turns magenta.
             float Compress = -wc.transform.InverseTransformPoint(info.point).y - wc.radius;
             Compress /= wc.suspensionDistance;
-            RaycastHit Ray;
+            RaycastHit RayHit;
             // The ray length is scaled by the wheel's world Y scale because the collider's radius
             // and travel are in local units while Raycast works in world units.
             float Distance = (wc.suspensionDistance + wc.radius) * Wheel.transform.lossyScale.y;
             if (Physics.Raycast(
                     Wheel.transform.position,
                     -Wheel.transform.up,
-                    out Ray,
+                    out RayHit,
                     Distance))
             {
                 // When the ray hits, its point replaces the contact point from GetGroundHit; when
                 // it misses, the collider's own point is kept.
-                info.point = Ray.point;
+                info.point = RayHit.point;
             }
             // Force is divided by 10000 so a typical wheel load gives a line about a metre long;
             // 5000 N draws 0.5 m.
             Debug.DrawLine(info.point, info.point + Wheel.transform.up*(info.force/10000.0f),
                 Compress > 0 ? Color.white : Color.magenta); // Ground Force white or magenta
-            Debug.DrawLine(info.point, info.point - Wheel.transform.forward*info.forwardSlip, GetSlipColor(S)); // Forwards Slip forwards axis
-            Debug.DrawLine(info.point, info.point - Wheel.transform.right*info.sidewaysSlip, GetSlipColor(T));  // Sideways Slip sideways axis
+            Debug.DrawLine(info.point, info.point - Wheel.transform.forward*info.forwardSlip, GetSlipColor(ForwardSlipRatio)); // Forwards Slip forwards axis
+            Debug.DrawLine(info.point, info.point - Wheel.transform.right*info.sidewaysSlip, GetSlipColor(SidewaysSlipRatio));  // Sideways Slip sideways axis
             if (Velocity)
                 Debug.DrawLine(info.point, info.point + Target.rigidbody.GetPointVelocity(info.point), Color.blue); // travel speed
         }
